@@ -1,0 +1,9 @@
+using System;
+
+namespace Ixribex.Wlsc.Models
+{
+    internal interface IBootstrap : IDisposable
+    {
+        void Initialzie(string[] args);
+    }
+}

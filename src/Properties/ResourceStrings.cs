@@ -1,0 +1,9 @@
+namespace Ixribex.Wlsc.Properties
+{
+    public enum ResourceStrings
+    {
+        Dialog_OpenNewScreenImage,
+        Generic_ImageFiles,
+        Generic_CustomScreen,
+    }
+}
