@@ -23,10 +23,13 @@ namespace Ixribex.Wlsc.Tests
             new CustomScreen { IsCustomScreenEnabled = true };
             var viewModel = new CustomScreenViewModel();
             Assert.Equal(applied, viewModel.CurrentImageFile.Location);
+            var changed = new List<string>();
+            viewModel.History.PropertyChanged += (sender, e) => changed.Add(e.PropertyName);
 
             viewModel.IsCustomScreenEnabled = false;
             Assert.False(Singleton<CustomScreen>.Instance.IsCustomScreenEnabled);
             Assert.Equal(wallpaper, viewModel.CurrentImageFile.Location);
+            Assert.Contains("HasReserved", changed);
             Assert.False(((ICommand)viewModel.OpenCommand).CanExecute(null));
 
             viewModel.IsCustomScreenEnabled = true;

@@ -58,8 +58,9 @@ namespace Ixribex.Wlsc.DragDrop
 
         private void OnDragOver(object sender, DragEventArgs e)
         {
-            e.Effects = FindDropable(sender, e) == null ? DragDropEffects.None : e.AllowedEffects;
-            e.Handled = true;
+            var dropable = FindDropable(sender, e);
+            e.Effects = dropable == null ? DragDropEffects.None : e.AllowedEffects;
+            e.Handled = dropable != null;
         }
 
         private void OnDrop(object sender, DragEventArgs e)
@@ -68,8 +69,8 @@ namespace Ixribex.Wlsc.DragDrop
             if (dropable != null)
             {
                 dropable.Drop(e.Data.GetData(dropable.DataType), e.AllowedEffects, -1);
+                e.Handled = true;
             }
-            e.Handled = true;
         }
     }
 }

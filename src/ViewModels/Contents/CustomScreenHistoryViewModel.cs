@@ -27,6 +27,7 @@ namespace Ixribex.Wlsc.ViewModels.Contents
                 {
                     _reservedItem = value;
                     RaisePropertyChanged("ReservedItem");
+                    RaisePropertyChanged("HasReserved");
                 }
             }
         }
