@@ -77,7 +77,7 @@ namespace Ixribex.Wlsc
                 new DragDropManager(),
                 new CustomScreen()
             };
-            _boots.ForEach(x => x.Initialzie(e.Args));
+            _boots.ForEach(x => x.Initialize(e.Args));
 
             Root = new MainWindowViewModel();
             var window = new MainWindow { DataContext = Root };

@@ -12,7 +12,7 @@ namespace Ixribex.Wlsc.Tests
         {
             SetRegistryValue(Registry.LocalMachine, OemBackgroundKey, "OEMBackground", 1);
             IBootstrap screen = new CustomScreen();
-            screen.Initialzie(new string[0]);
+            screen.Initialize(new string[0]);
             Assert.True(Singleton<CustomScreen>.Instance.IsCustomScreenEnabled);
 
             Singleton<CustomScreen>.Instance.IsCustomScreenEnabled = false;
@@ -21,7 +21,7 @@ namespace Ixribex.Wlsc.Tests
 
             Registry.LocalMachine.OpenSubKey(OemBackgroundKey, true).DeleteValue("OEMBackground");
             screen = new CustomScreen();
-            screen.Initialzie(new string[0]);
+            screen.Initialize(new string[0]);
             Assert.False(Singleton<CustomScreen>.Instance.IsCustomScreenEnabled);
             Assert.Equal(0, Registry.LocalMachine.OpenSubKey(OemBackgroundKey).GetValue("OEMBackground"));
         }

@@ -22,7 +22,7 @@ namespace Ixribex.Wlsc.Tests
         {
             Directory.CreateDirectory(Folder);
             Settings.Current = Settings.Load();
-            new ResourceService().Initialzie(new string[0]);
+            new ResourceService().Initialize(new string[0]);
         }
 
         protected string Picture(string name)

@@ -81,7 +81,7 @@ namespace Ixribex.Wlsc.Tests
         {
             Settings.Current.Culture = "ja-JP";
             var service = new ResourceService();
-            service.Initialzie(new string[0]);
+            service.Initialize(new string[0]);
             Assert.Equal("画像ファイル", service.GetString(ResourceStrings.Generic_ImageFiles));
 
             service.ChangeCulture("fr-FR");

@@ -11,7 +11,7 @@ namespace Ixribex.Wlsc.DragDrop
         private Point _dragStartPoint;
         private object _dragData;
 
-        public void Initialzie(string[] args)
+        public void Initialize(string[] args)
         {
             EventManager.RegisterClassHandler(typeof(ListBox), UIElement.PreviewMouseLeftButtonDownEvent, new MouseButtonEventHandler(OnPreviewMouseLeftButtonDown));
             EventManager.RegisterClassHandler(typeof(ListBox), UIElement.PreviewMouseMoveEvent, new MouseEventHandler(OnPreviewMouseMove));

@@ -161,7 +161,7 @@ namespace Ixribex.Wlsc.Models
             registryKey.Flush();
         }
 
-        void IBootstrap.Initialzie(string[] args)
+        void IBootstrap.Initialize(string[] args)
         {
             IsCustomScreenEnabled = QueryCustomScreenEnabled();
         }

@@ -4,6 +4,6 @@ namespace Ixribex.Wlsc.Models
 {
     internal interface IBootstrap : IDisposable
     {
-        void Initialzie(string[] args);
+        void Initialize(string[] args);
     }
 }

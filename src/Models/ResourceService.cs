@@ -61,7 +61,7 @@ namespace Ixribex.Wlsc.Models
             this.RaisePropertyChanged(ResourcesPropertyName);
         }
 
-        public void Initialzie(string[] args)
+        public void Initialize(string[] args)
         {
             ChangeCulture(Settings.Current.Culture);
         }
