@@ -11,13 +11,13 @@ namespace Ixribex.Wlsc.Models
     {
         private static readonly string ResourcesPropertyName = "Resources";
 
-        private readonly string[] _supportedCulterNames = { "ja-JP", "en-US" };
-        private readonly IReadOnlyCollection<System.Globalization.CultureInfo> _supportedCulters;
+        private readonly string[] _supportedCultureNames = { "ja-JP", "en-US" };
+        private readonly IReadOnlyCollection<System.Globalization.CultureInfo> _supportedCultures;
         public IReadOnlyCollection<System.Globalization.CultureInfo> SupportedCultures
         {
             get
             {
-                return _supportedCulters;
+                return _supportedCultures;
             }
         }
 
@@ -33,7 +33,7 @@ namespace Ixribex.Wlsc.Models
         public ResourceService()
         {
             // サポートしている文化情報だけのリスト
-            _supportedCulters = _supportedCulterNames
+            _supportedCultures = _supportedCultureNames
                 .Select(x =>
                 {
                     try
