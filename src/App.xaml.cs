@@ -80,8 +80,7 @@ namespace Ixribex.Wlsc
             _boots.ForEach(x => x.Initialize(e.Args));
 
             Root = new MainWindowViewModel();
-            var window = new MainWindow { DataContext = Root };
-            MainWindow = window;
+            MainWindow = new MainWindow { DataContext = Root };
             MainWindow.Show();
         }
 

@@ -41,10 +41,9 @@ namespace Ixribex.Wlsc.Models
                 Directory.CreateDirectory(CustomScreenFilePath);
             }
 
-            var applyImageFile = imageFile;
             try
             {
-                var bitmapSource = ImageFile.Load(applyImageFile);
+                var bitmapSource = ImageFile.Load(imageFile);
 
                 int quality = 100;
                 for (; quality > 0; quality--)
@@ -70,7 +69,7 @@ namespace Ixribex.Wlsc.Models
                     throw new NotSupportedException();
                 }
 
-                Settings.Current.CurrentCustomScreenOriginalLocation = applyImageFile.Location;
+                Settings.Current.CurrentCustomScreenOriginalLocation = imageFile.Location;
             }
             catch (Exception)
             {

@@ -166,8 +166,7 @@ namespace Ixribex.Wlsc.ViewModels.Contents
 
                             if (found.Count() > 0)
                             {
-                                var newScreen = found.First();
-                                DropInternal(newScreen);
+                                DropInternal(found.First());
                             }
                             else
                             {
